@@ -37,9 +37,7 @@ public class AppManager: MonoBehaviour {
         {
             isMusicOn = 1;
         }
-       // This flips the loaded state once, so a stored 1 (or no key, which means 1) ends as 0 with
-       // music stopped, and the flipped value is saved.
-       SwitchMusicState();
+       ChangeAudioPlayerState(isMusicOn);
 
     }
 
