@@ -153,7 +153,7 @@ public class JobTests
         Transform camera = Camera.main.transform, text = GameObject.Find("TextMessage").transform.GetChild(0);
         while (!text.gameObject.activeInHierarchy) Run("wait 0.02");
         while (text.gameObject.activeInHierarchy) Run("wait 0.02");
-        float d = GameObject.Find("Sphere").GetComponent<StartExercises>().distance, amplitude = GameObject.Find("Sphere").GetComponent<StartExercises>().Amplitudes[1];
-        Assert.True(Near(camera.forward * d + camera.up * amplitude, GameObject.Find("Sphere").transform.position));
+        var exercises = GameObject.Find("Sphere").GetComponent<StartExercises>();
+        Assert.True(Near(camera.forward * exercises.distance + camera.up * exercises.Amplitudes[1], exercises.transform.position));
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
             quitting = false;
             pendingScene = null;
             Array.Clear(pressed);
-            Array.Clear(Input.down);
             Load(0, true);
         }
 
