@@ -28,11 +28,21 @@ public class JobTests
     static float MusicFill => GameObject.Find("musicButton").GetComponent<Image>().fillAmount;
     static bool Near(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-3f;
 
+    // Plays frame by frame until done, failing rather than hanging when it never comes.
+    static void RunUntil(Func<bool> done)
+    {
+        for (int frame = 0; !done(); frame++)
+        {
+            Assert.True(frame < 10000, "the awaited state never came");
+            Run("wait 0.02");
+        }
+    }
+
     void EnterExercises()
     {
         Boot();
         Run("look start");
-        while (PlayerLoop.sceneName != Program.ExerciseScene) Run("wait 0.02");
+        RunUntil(() => PlayerLoop.sceneName == Program.ExerciseScene);
     }
 
     [Fact]
@@ -151,8 +161,8 @@ public class JobTests
         EnterExercises();
         Run("wait 0.5", "look 2 0 2", "click");
         Transform camera = Camera.main.transform, text = GameObject.Find("TextMessage").transform.GetChild(0);
-        while (!text.gameObject.activeInHierarchy) Run("wait 0.02");
-        while (text.gameObject.activeInHierarchy) Run("wait 0.02");
+        RunUntil(() => text.gameObject.activeInHierarchy);
+        RunUntil(() => !text.gameObject.activeInHierarchy);
         var exercises = GameObject.Find("Sphere").GetComponent<StartExercises>();
         Assert.True(Near(camera.forward * exercises.distance + camera.up * exercises.Amplitudes[1], exercises.transform.position));
     }
