@@ -41,9 +41,14 @@ public class GazeManager : MonoBehaviour {
     if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out HitInfo))
         {
 
-            // Any collider the ray hits counts, not only buttons. The timer is only reset when the
-            // ray hits nothing, so moving straight from one collider to another keeps the elapsed
-            // time.
+            // Any collider the ray hits counts, not only buttons. The timer is reset when the ray
+            // hits nothing or moves straight from one collider to another.
+            if (gazedAt != null && gazedAt != HitInfo.collider.gameObject)
+            {
+                gazeStartTime = -1;
+                ResetFillAmount(gazedAt.GetComponent<Image>());
+                isGazeEventFiredAlready = false;
+            }
             gazedAt = HitInfo.collider.gameObject;
             if(gazeStartTime == -1)
             {
@@ -53,8 +58,8 @@ public class GazeManager : MonoBehaviour {
             {
                 if(Time.time - gazeStartTime > gazeFireTime)
                 {
-                    // After a button fires, it cannot fire again until the ray leaves all
-                    // colliders, which resets this flag.
+                    // After a button fires, it cannot fire again until the ray leaves it, which
+                    // resets this flag.
                     if (!isGazeEventFiredAlready)
                     {
                         //the button is the Start button

@@ -127,7 +127,7 @@ public class StartExercises : MonoBehaviour
             nExercise++;
             nReps = 0;
             //return the sphere position to the intial trial position in the middle of my field of view
-            this.gameObject.transform.position = Camera.main.transform.position + Camera.main.transform.forward * -distance;
+            this.gameObject.transform.position = Camera.main.transform.position + Camera.main.transform.forward * distance;
             //set the message to active
             TextMessage.transform.GetChild(0).gameObject.SetActive(true);
             ////the message with play for 3 sec then repeat again naturaly in the intall while loop
@@ -153,9 +153,12 @@ public class StartExercises : MonoBehaviour
     
     IEnumerator StartEllipticalMotion()
     {
-        // The centre is taken once from this transform. The same camera transform is used as the
-        // other exercises.
+        // The centre and the camera's right and up are taken once from this transform, so the
+        // ellipse stays where it started while the head turns.
         Transform FixedCameraTransform = SavedCameraTransform;
+        Vector3 FixedCentre = FixedCameraTransform.position + FixedCameraTransform.forward * distance;
+        Vector3 FixedRight = FixedCameraTransform.right;
+        Vector3 FixedUp = FixedCameraTransform.up;
         float angle = 0;
         float t = 0f;
 
@@ -181,16 +184,16 @@ public class StartExercises : MonoBehaviour
                 yield return new WaitForSeconds(.017F);
 
             }
-            float currX = (FixedCameraTransform.position + FixedCameraTransform.forward * distance).x + Amplitudes[5] * (Mathf.Cos(angle * 0.017453292f));
+            Vector3 currX = FixedRight * (Amplitudes[5] * (Mathf.Cos(angle * 0.017453292f)));
             // The vertical radius is 0.7 of the horizontal. For example, amplitude 1 traces a 2 by
-            // 1.4 ellipse. The offsets use world x and y, not the camera's right and up.
-            float currY = (FixedCameraTransform.position + FixedCameraTransform.forward * distance).y + Amplitudes[5] * 0.7F * (Mathf.Sin(angle * 0.017453292f));
+            // 1.4 ellipse. The offsets use the camera's right and up, as the straight paths do.
+            Vector3 currY = FixedUp * (Amplitudes[5] * 0.7F * (Mathf.Sin(angle * 0.017453292f)));
 
-            this.transform.position = new Vector3(currX, currY, (FixedCameraTransform.position + FixedCameraTransform.forward * distance).z);
+            this.transform.position = FixedCentre + currX + currY;
 
 
         }
-        this.gameObject.transform.position = Camera.main.transform.position + Camera.main.transform.forward * -distance;
+        this.gameObject.transform.position = Camera.main.transform.position + Camera.main.transform.forward * distance;
         TextMessage.transform.GetChild(0).gameObject.SetActive(true);
         // This replaces the message text for the end of the session.
         TextMessage.transform.GetChild(0).GetComponent<Text>().text = "Congratulations!!\n You finished all the exercises";

@@ -147,7 +147,7 @@ public class JobTests
             bool onPath = exercise < 5
                 ? Math.Abs((p - a).magnitude + (p - b).magnitude - (a - b).magnitude) < 1e-3f
                 : Math.Abs(p.x * p.x / (A[5] * A[5]) + p.y * p.y / (0.49f * A[5] * A[5]) - 1) < 1e-3f && Math.Abs(p.z - d) < 1e-3f;
-            string label = text.gameObject.activeInHierarchy ? "m" : Near(p, a) ? "a" : Near(p, b) ? "b" : onPath || Near(p, new Vector3(0, 0, -d)) ? "" : "?";
+            string label = text.gameObject.activeInHierarchy ? "m" : Near(p, a) ? "a" : Near(p, b) ? "b" : onPath || Near(p, new Vector3(0, 0, d)) ? "" : "?";
             if (label != last && label != "") log += label;
             if (label == "m" && last != "m") exercise++;
             last = label;
