@@ -148,7 +148,7 @@ public class StartExercises : MonoBehaviour
      * the angle is interpolated from 0 to 360 degrees for each repetition
      * Mathf.Cos and Mathf.Sin needs the angle to be in radiant which is 2*pi
      * to convert the angle to the radiant value this equation must be true Pi---- 180 = currentAngle --- X
-     * So if we solve the equation we will get the Angle = Pi * CurrentAngle / 180 that's why we multiply by 0.017453292
+     * So if we solve the equation we will get the Angle = Pi * CurrentAngle / 180 that's why we multiply by Mathf.Deg2Rad (0.017453292)
      */
     
     IEnumerator StartEllipticalMotion()
@@ -184,10 +184,10 @@ public class StartExercises : MonoBehaviour
                 yield return new WaitForSeconds(.017F);
 
             }
-            Vector3 currX = FixedRight * (Amplitudes[5] * (Mathf.Cos(angle * 0.017453292f)));
+            Vector3 currX = FixedRight * (Amplitudes[5] * (Mathf.Cos(angle * Mathf.Deg2Rad)));
             // The vertical radius is 0.7 of the horizontal. For example, amplitude 1 traces a 2 by
             // 1.4 ellipse. The offsets use the camera's right and up, as the straight paths do.
-            Vector3 currY = FixedUp * (Amplitudes[5] * 0.7F * (Mathf.Sin(angle * 0.017453292f)));
+            Vector3 currY = FixedUp * (Amplitudes[5] * 0.7F * (Mathf.Sin(angle * Mathf.Deg2Rad)));
 
             this.transform.position = FixedCentre + currX + currY;
 
