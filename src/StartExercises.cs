@@ -153,12 +153,11 @@ public class StartExercises : MonoBehaviour
     
     IEnumerator StartEllipticalMotion()
     {
-        // The centre and the camera's right and up are taken once from this transform, so the
-        // ellipse stays where it started while the head turns.
-        Transform FixedCameraTransform = SavedCameraTransform;
-        Vector3 FixedCentre = FixedCameraTransform.position + FixedCameraTransform.forward * distance;
-        Vector3 FixedRight = FixedCameraTransform.right;
-        Vector3 FixedUp = FixedCameraTransform.up;
+        // The centre and the camera's right and up are taken once, so the ellipse stays where it
+        // started while the head turns.
+        Vector3 FixedCentre = SavedCameraTransform.position + SavedCameraTransform.forward * distance;
+        Vector3 FixedRight = SavedCameraTransform.right;
+        Vector3 FixedUp = SavedCameraTransform.up;
         float angle = 0;
         float t = 0f;
 
