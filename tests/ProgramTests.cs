@@ -6,8 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job played through example/'s scenes and commands; each test has a PlayerPrefs file of its own.
-public class JobTests
+// Each use of the program played through example/'s scenes and commands; each test has a PlayerPrefs file of its own.
+public class ProgramTests
 {
     readonly string prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
